@@ -1,4 +1,4 @@
-// Stand-in for the game's own assembly: the members that the plugin and its item library use.
+// Stand-in for the game's own classes: the members that the plugin and its library use.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;

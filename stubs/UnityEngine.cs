@@ -105,7 +105,7 @@ public class ScriptableObject : Object
 
 public struct Vector3
 {
-    public float x, z;
+    public float x, y, z;
 }
 
 public struct Quaternion
@@ -115,11 +115,14 @@ public struct Quaternion
     private Quaternion(N q) => (x, y, z, w) = (q.X, q.Y, q.Z, q.W);
     private N Numerics => new(x, y, z, w);
 
-    // The arrow turns about z only: 0..360 degrees.
-    public Vector3 eulerAngles => new() { z = (float)(Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z)) * 180.0 / Math.PI + 360.0) % 360f };
+    public Vector3 eulerAngles => new() { x = Degrees(Math.Asin(Math.Clamp(2f * (w * x - y * z), -1f, 1f))),
+        y = Degrees(Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y))), z = Degrees(Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z))) };
 
-    // The heading in the ground plane; up is Vector3.up.
-    public static Quaternion LookRotation(Vector3 forward) => new(N.CreateFromYawPitchRoll((float)Math.Atan2(forward.x, forward.z), 0f, 0f));
+    private static float Degrees(double radians) => (float)(radians * 180.0 / Math.PI + 360.0) % 360f;
+
+    // Up is Vector3.up; System.Numerics' order is Unity's.
+    public static Quaternion LookRotation(Vector3 forward) => new(N.CreateFromYawPitchRoll((float)Math.Atan2(forward.x, forward.z),
+        -(float)Math.Atan2(forward.y, Math.Sqrt(forward.x * forward.x + forward.z * forward.z)), 0f));
 
     public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new(N.Slerp(a.Numerics, b.Numerics, Math.Clamp(t, 0f, 1f)));
 }
@@ -127,7 +130,7 @@ public struct Quaternion
 public static class Mathf
 {
     public static float Abs(float f) => Math.Abs(f);
-    public static float DeltaAngle(float current, float target) => ((target - current) % 360f + 540f) % 360f - 180f;
+    public static float DeltaAngle(float current, float target) => 180f - ((current - target) % 360f + 540f) % 360f;
 }
 
 public static class Time
@@ -135,7 +138,7 @@ public static class Time
     public static float deltaTime;
 }
 
-// A line an asset: an object path, then the game components on its last object.
+// A line an asset: a path, then the last object's components.
 public class AssetBundle : Object
 {
     private readonly Transform assets = new GameObject("AssetBundle").transform;

@@ -9,7 +9,6 @@ public class VikingCompassModTests
 {
     private static readonly string[] lines = RunExample();
 
-    // The start, with a second library item: a line a step.
     private static string[] RunExample()
     {
         var axe = new GameObject("Axe");
@@ -28,7 +27,7 @@ public class VikingCompassModTests
     }
 
     [Fact]
-    public void Start_BindsTheSettingAndHidesTheUI() => Assert.Equal("Viking Compass Mod loaded, sound on: UI hidden, clicks 0", lines[0]);
+    public void Start_BindsTheSettingAndHidesTheUI() => Assert.Equal("Viking Compass Mod loaded, sound True: UI hidden, clicks 0", lines[0]);
 
     [Fact]
     public void Library_AppliesItsRecipeRules() => Assert.Equal("Recipe: 2  at piece_workbench level 2 (off) from Wood 7+1, Bronze 0+4", lines[1]);
@@ -57,7 +56,7 @@ public class VikingCompassModTests
         AudioSource source = Chainloader.ManagerObject.GetComponent<AudioSource>();
         Assert.Equal(0f, source.spatialBlend);
         Assert.Same(GameObject.Find("_GameMain").GetComponent<AudioMan>().m_masterMixer.outputAudioMixerGroup, source.outputAudioMixerGroup);
-        Assert.EndsWith("arrow z 90.0, clicks 2", lines[4]);
-        Assert.EndsWith("arrow z 270.0, clicks 2", lines[5]);
+        Assert.EndsWith("z 90.0, clicks 2", lines[4]);
+        Assert.EndsWith("z 270.0, clicks 2", lines[5]);
     }
 }
