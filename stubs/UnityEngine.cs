@@ -120,7 +120,6 @@ public struct Quaternion
 
     private static float Degrees(double radians) => (float)(radians * 180.0 / Math.PI + 360.0) % 360f;
 
-    // Up is Vector3.up; System.Numerics' order is Unity's.
     public static Quaternion LookRotation(Vector3 forward) => new(N.CreateFromYawPitchRoll((float)Math.Atan2(forward.x, forward.z),
         -(float)Math.Atan2(forward.y, Math.Sqrt(forward.x * forward.x + forward.z * forward.z)), 0f));
 
