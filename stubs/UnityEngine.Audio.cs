@@ -3,7 +3,8 @@ namespace UnityEngine.Audio;
 
 public class AudioMixer : Object
 {
-    public AudioMixerGroup outputAudioMixerGroup = new();
+    private readonly AudioMixerGroup[] groups = { new() { name = "Master" } };
+    public AudioMixerGroup[] FindMatchingGroups(string subPath) => System.Array.FindAll(groups, group => group.name.StartsWith(subPath));
 }
 
 public class AudioMixerGroup : Object

@@ -55,7 +55,7 @@ public class VikingCompassModTests
     {
         AudioSource source = Chainloader.ManagerObject.GetComponent<AudioSource>();
         Assert.Equal(0f, source.spatialBlend);
-        Assert.Same(GameObject.Find("_GameMain").GetComponent<AudioMan>().m_masterMixer.outputAudioMixerGroup, source.outputAudioMixerGroup);
+        Assert.Equal("Master", source.outputAudioMixerGroup.name);
         Assert.EndsWith("z 90.0, clicks 2", lines[4]);
         Assert.EndsWith("z 270.0, clicks 2", lines[5]);
     }

@@ -90,7 +90,7 @@ namespace VikingCompassMod
                 AUsrc.bypassEffects = true;
                 AUsrc.volume = 0.8f;
                 // Sends the click through the game's master mixer group.
-                AUsrc.outputAudioMixerGroup = __instance.m_masterMixer.outputAudioMixerGroup;
+                AUsrc.outputAudioMixerGroup = __instance.m_masterMixer.FindMatchingGroups("Master")[0];
             }
         }
 
