@@ -3,9 +3,7 @@ using BepInEx.Bootstrap;
 using BepInEx.Configuration;
 using HarmonyLib;
 using ItemManager;
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,11 +17,11 @@ namespace VikingCompassMod
     {
         private void Awake()
         {
-            EnableCompassSound = Config.Bind<bool>("General", "Enable Compass Sound", true, "Enable/Disable the compass sound");
+            EnableCompassSound = Config.Bind("General", "Enable Compass Sound", true, "Enable/Disable the compass sound");
             _thistype = this;
-            VikingCompassMod.asset = GetAssetBundle("vikingcompassmod");
-            VikingCompassMod.Compass_GO = VikingCompassMod.asset.LoadAsset<GameObject>("VikingCompass");
-            ItemManager.Item compass = new ItemManager.Item(VikingCompassMod.Compass_GO, false);
+            asset = GetAssetBundle("vikingcompassmod");
+            Compass_GO = asset.LoadAsset<GameObject>("VikingCompass");
+            Item compass = new Item(Compass_GO, false);
             compass.Name.English("Compass");
             compass.Description.English("A compass that shows you directions");
             compass.CraftAmount = 1;
@@ -39,7 +37,7 @@ namespace VikingCompassMod
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             // Single throws unless exactly one embedded resource name ends with the filename, so a
             // missing bundle or a second match fails here.
-            string name = ((IEnumerable<string>)executingAssembly.GetManifestResourceNames()).Single<string>((Func<string, bool>)(str => str.EndsWith(filename)));
+            string name = executingAssembly.GetManifestResourceNames().Single(str => str.EndsWith(filename));
             // The stream is disposed as soon as LoadFromStream returns.
             using (Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(name))
                 return AssetBundle.LoadFromStream(manifestResourceStream);
