@@ -18,7 +18,7 @@ namespace VikingCompassMod
         private void Awake()
         {
             EnableCompassSound = Config.Bind("General", "Enable Compass Sound", true, "Enable/Disable the compass sound");
-            _thistype = this;
+            _instance = this;
             asset = GetAssetBundle("vikingcompassmod");
             Compass_GO = asset.LoadAsset<GameObject>("VikingCompass");
             Item compass = new Item(Compass_GO, false);
@@ -107,7 +107,7 @@ namespace VikingCompassMod
                 UI.SetActive(false);
                 // Runs on the plugin component and yields once per frame for as long as that
                 // component runs.
-                _thistype.StartCoroutine(RotateCompass());
+                _instance.StartCoroutine(RotateCompass());
             }
 
             public static bool IsVisible()
@@ -173,7 +173,7 @@ namespace VikingCompassMod
         private const string PluginName = "Viking Compass Mod";
         private const string PluginVersion = "1.0.0";
         private static AssetBundle asset;
-        private static VikingCompassMod _thistype;
+        private static VikingCompassMod _instance;
         private static GameObject Compass_GO;
         private static AudioSource AUsrc;
         private static AudioClip Clip;
