@@ -96,7 +96,7 @@ namespace VikingCompassMod
         {
             private static GameObject UI;
             private static Transform Arrow;
-            private static float threshold = 0f;
+            private static float degreesTurned = 0f;
 
             public static void Init()
             {
@@ -117,7 +117,7 @@ namespace VikingCompassMod
 
             private static IEnumerator RotateCompass()
             {
-                threshold = 0f;
+                degreesTurned = 0f;
                 for (;;)
                 {
                     if (Player.m_localPlayer &&  IsVisible())
@@ -135,12 +135,12 @@ namespace VikingCompassMod
                         float zNext = Arrow.rotation.eulerAngles.z;
                         // DeltaAngle takes the shortest signed gap, so a wrap from 359 to 1 adds
                         // 2, not 358. Absolute values mean swinging back and forth also adds up.
-                        threshold += Mathf.Abs(Mathf.DeltaAngle(zNext, zPrev));
+                        degreesTurned += Mathf.Abs(Mathf.DeltaAngle(zNext, zPrev));
                         // One click per 90 accumulated degrees. The excess is dropped, so 95
                         // resets to 0, not 5.
-                        if (threshold >= 90f)
+                        if (degreesTurned >= 90f)
                         {
-                            threshold = 0f;
+                            degreesTurned = 0f;
                             // The setting is read on every click, so toggling it takes effect at
                             // once.
                             if (EnableCompassSound.Value)
@@ -156,14 +156,14 @@ namespace VikingCompassMod
             public static void Show()
             {
                 // Clears the partial turn and the arrow pose, so showing again starts fresh.
-                threshold = 0f;
+                degreesTurned = 0f;
                 UI.SetActive(true);
                 Arrow.rotation = Quaternion.identity;
             }
 
             public static void Hide()
             {
-                threshold = 0f;
+                degreesTurned = 0f;
                 UI.SetActive(false);
                 Arrow.rotation = Quaternion.identity;
             }
